@@ -107,11 +107,11 @@ namespace Valletra.RCPlugin.RcTools
                     }
 
                     // Open or close the drive.
-                    if (drive.TrayState == RCEngineLib.TrayStateType.Tray_OPEN)
+                    if (drive.TrayState == RCEngineLib.TrayStateType.Tray_CLOSED)
                     {
                         drive.Eject();
                     }
-                    else if (drive.TrayState == RCEngineLib.TrayStateType.Tray_CLOSED)
+                    else if (drive.TrayState == RCEngineLib.TrayStateType.Tray_OPEN)
                     {
                         drive.Close(true);
                     }

@@ -9,6 +9,7 @@ using RCEngineLib;
 using ValletraCentralFx.Framework;
 using ValletraCentralFx.Properties;
 using RcToolsRes = Valletra.RCPlugin.RcTools.Properties.Resources;
+using RxCommon.Utils;
 
 namespace Valletra.RCPlugin.RcTools
 {
@@ -21,6 +22,10 @@ namespace Valletra.RCPlugin.RcTools
         {
             InitializeComponent();
 
+            // The engine service and the drive list over the drive combo box.
+            _EnginePx = PluginMgr.Current.ServiceList["RCEngine"] as EnginePx;
+            _DriveList = new DriveList(DriveCombobox);
+
             // Watch for state changes on all engines.
             _EnginePx.OnReading += new DrivePxReadingEvent(_EnginePx_OnReading);
             _EnginePx.OnNewMedia += new DrivePxNewMediaEvent(_EnginePx_OnNewMedia);
@@ -28,6 +33,9 @@ namespace Valletra.RCPlugin.RcTools
 
             // Any change in the drive selection will update the form
             DriveCombobox.SelectionChanged += new SelectionChangedEventHandler(DriveCombobox_SelectionChanged);
+
+            // The first drive is already selected, so show its disc now.
+            UpdateDiscTypeInfo();
         }
         
         void DriveCombobox_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -119,7 +127,7 @@ namespace Valletra.RCPlugin.RcTools
             // Once the erase starts it cannot be cancelled, and speed figures are hidden.
             ProgressData.IsCancelEnabled = false;
             ProgressData.SpeedValuesVisibility = Visibility.Hidden;
-            TaskUIState = TaskUIState.InProgress;
+            TaskUIState = TaskUIState.WorkingWithProgress;
         }
 
         protected void discTask_OnEnd()
@@ -143,7 +151,7 @@ namespace Valletra.RCPlugin.RcTools
             CompleteData.ShowSave = false;
             CompleteData.Text = RcToolsRes.StrEraseSuccess;
 
-            TaskUIState = TaskUIState.Complete;
+            TaskUIState = TaskUIState.Finished;
         }
 
         protected void discTask_OnInsertMedia(DrivePx drive, NeedMediaType mediaType, out bool cancel)
@@ -213,7 +221,7 @@ namespace Valletra.RCPlugin.RcTools
             // already have run from OnError or OnEnd, so repeating it has to stay harmless.
             UnlockJobs();
 
-            TaskUIState = TaskUIState.InFocus;
+            TaskUIState = TaskUIState.Initial;
             EnableControls(true);
         }
 
@@ -221,7 +229,7 @@ namespace Valletra.RCPlugin.RcTools
         {
             UnlockJobs();
 
-            TaskUIState = TaskUIState.InFocus;
+            TaskUIState = TaskUIState.Initial;
             EnableControls(true);
         }
 
@@ -282,7 +290,7 @@ namespace Valletra.RCPlugin.RcTools
             if (_DriveList.GetSelectedDrive() == null)
             {
                 MessageBoxWindow.Show(RxCertificates.ProductName,
-                                      Resources.RcsNoDriveDetected,
+                                      ValletraCentralFx.Properties.Resources.RcsNoDriveDetected,
                                       MessageBoxButton.OK, MessageBoxImage.Hand);
                 return;
             }
@@ -303,6 +311,44 @@ namespace Valletra.RCPlugin.RcTools
             pluginMgr.LockUI(true);
             StartBurnCore();
             pluginMgr.LockUI(false);
+        }
+
+        /// <summary>
+        /// Sets the erase up on the selected drive and starts it. Progress, completion and errors
+        /// come later through the discTask_On* handlers.
+        /// </summary>
+        protected void StartBurnCore()
+        {
+            DrivePx drive = _DriveList.GetSelectedDrive();
+
+            // Build the erase job, quick or full, and the task that runs it on the drive.
+            _ToolTask = _EnginePx.CreateToolTask(_FullErase.IsChecked == true ? DiscToolType.FullErase : DiscToolType.QuickErase);
+            _DiscTask = _EnginePx.CreateDiscTask(drive, _ToolTask);
+            _DiscTask.OnStart += new DiscTaskStartEvent(discTask_OnStart);
+            _DiscTask.OnEnd += new DiscTaskEndEvent(discTask_OnEnd);
+            _DiscTask.OnProgress += new DiscTaskProgressEvent(discTask_OnProgress);
+            _DiscTask.OnComplete += new DiscTaskCompleteEvent(discTask_OnComplete);
+            _DiscTask.OnInsertMedia += new DiscTaskInsertMediaEvent(discTask_OnInsertMedia);
+            _DiscTask.OnError += new DiscTaskErrorEvent(discTask_OnError);
+
+            // Another job holding the drive's path makes the drive busy for this one.
+            string owner = string.Empty;
+            if (!PathLocker.LockPath(Key, drive.Path, ref owner))
+            {
+                _ProjectResult = ProjectResultType.kProjectResult_Task_Busy;
+                ShowStartupError();
+                return;
+            }
+
+            Busy = true;
+            EnableControls(false);
+
+            _ProjectResult = _DiscTask.Start();
+            if (_ProjectResult != ProjectResultType.kProjectResult_OK)
+            {
+                EnableControls(true);
+                ShowStartupError();
+            }
         }
 
         /// <summary>
@@ -330,36 +376,36 @@ namespace Valletra.RCPlugin.RcTools
             // Clear earlier error data so no text or buttons from a previous failure carry over.
             ErrorData.Reset();
 
-            // Ignored and cancelled results keep the locks and return to InFocus without an error
-            // screen.
+            // Busy and Esrd (the insert-media prompt was cancelled) keep the locks and return to
+            // Initial without an error screen.
             bool unlockJobs = true;
             switch (_ProjectResult)
             {
-                case ProjectResultType.ePRD_DRIVE_ERROR:
-                case ProjectResultType.ePRD_MEDIUM_BUSY:
-                    // A drive error and a busy medium both show the no-drive text.
-                    ErrorData.Text = Resources.RcsNoDriveDetected;
+                case ProjectResultType.kProjectResult_Drive_Null:
+                case ProjectResultType.kProjectResult_Drive_Not_Available:
+                    // A missing drive and an unavailable drive both show the no-drive text.
+                    ErrorData.Text = ValletraCentralFx.Properties.Resources.RcsNoDriveDetected;
                     ErrorData.ErrorButtons = ErrorButtons.MessageBox | ErrorButtons.ExplainCancel;
                     break;
-                case ProjectResultType.ePRD_ACTION_IGNORED:
-                case ProjectResultType.ePRD_ACTION_CANCELED:
+                case ProjectResultType.kProjectResult_Busy:
+                case ProjectResultType.kProjectResult_Esrd:
                     // We're expecting these errors as a result of driver state editing and the fact that Start() blocks,
                     // so we simply want to do nothing in such cases.
                     unlockJobs = false;
                     break;
-                case ProjectResultType.ePRD_DRIVE_BUSY:
+                case ProjectResultType.kProjectResult_Task_Busy:
                     // A busy drive gets only the OK button, with no explain link.
                     ErrorData.ErrorButtons = ErrorButtons.MessageBox;
                     ErrorData.Text = DiscTaskHelper.CreateDriveBusyString(_DiscTask);
                     break;
-                // Unknown results fall through to ePRD_ERROR. For them the text is the erase
-                // failure message, a blank line, then the enum name; for ePRD_ERROR it is the
-                // message alone.
+                // Unknown results fall through to kProjectResult_Error. For them the text is the
+                // erase failure message, a blank line, then the enum name; for kProjectResult_Error
+                // it is the message alone.
                 default:
-                case ProjectResultType.ePRD_ERROR:
+                case ProjectResultType.kProjectResult_Error:
                     StringBuilder sbText = new StringBuilder();
                     sbText.Append(ValletraCentralFx.Properties.Resources.RcsErrErase);
-                    if (_ProjectResult != ProjectResultType.ePRD_ERROR)
+                    if (_ProjectResult != ProjectResultType.kProjectResult_Error)
                     {
                         sbText.AppendLine();
                         sbText.AppendLine();
@@ -376,14 +422,14 @@ namespace Valletra.RCPlugin.RcTools
                 UnlockJobs();
             }
 
-            // The same flag that released the locks also picks the StartupError screen.
+            // The same flag that released the locks also picks the ErrorStartingTask screen.
             if (unlockJobs)
             {
-                TaskUIState = TaskUIState.StartupError;
+                TaskUIState = TaskUIState.ErrorStartingTask;
             }
             else
             {
-                TaskUIState = TaskUIState.InFocus;
+                TaskUIState = TaskUIState.Initial;
             }
         }
 

@@ -11,6 +11,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Valletra.PluginFramework;
+using RxCommon.Utils;
 
 namespace Valletra.RCPlugin.RcTools
 {
@@ -26,6 +27,27 @@ namespace Valletra.RCPlugin.RcTools
         private DiscToolTaskPx _ToolTask = null;
         private DiscTaskPx _DiscTask = null;
         private ProjectResultType _ProjectResult = ProjectResultType.kProjectResult_OK;
+        #endregion
+
+        #region constructor
+        public FinalizeDiscTask()
+        {
+            InitializeComponent();
+
+            // Watch for media changes on all drives of the engine.
+            _EnginePx = PluginMgr.Current.ServiceList["RCEngine"] as EnginePx;
+            _EnginePx.OnReading += new DrivePxReadingEvent(_EnginePx_OnReading);
+            _EnginePx.OnNewMedia += new DrivePxNewMediaEvent(_EnginePx_OnNewMedia);
+            _EnginePx.OnNoMedia += new DrivePxNoMediaEvent(_EnginePx_OnNoMedia);
+
+            // The drive list fills the combo box and selects its first drive.
+            _DriveList = new DriveList(DriveCombobox);
+            DriveCombobox.SelectionChanged += new SelectionChangedEventHandler(OnDriveSelectionChanged);
+
+            // Show the DVD note and the disc text for the drive selected from the start.
+            SetupInstructions();
+            UpdateDiscTypeInfo();
+        }
         #endregion
 
         #region ui event handlers
@@ -225,6 +247,44 @@ namespace Valletra.RCPlugin.RcTools
             PluginMgr.Current.LockUI(true);
             StartBurnCore();
             PluginMgr.Current.LockUI(false);
+        }
+
+        /// <summary>
+        /// Sets the finalize job up on the selected drive and starts it. Progress, completion and
+        /// errors come later through the discTask_On* handlers.
+        /// </summary>
+        protected void StartBurnCore()
+        {
+            DrivePx drive = _DriveList.GetSelectedDrive();
+
+            // Build the finalize job and the task that runs it on the drive.
+            _ToolTask = _EnginePx.CreateToolTask(DiscToolType.Finalize);
+            _DiscTask = _EnginePx.CreateDiscTask(drive, _ToolTask);
+            _DiscTask.OnStart += new DiscTaskStartEvent(discTask_OnStart);
+            _DiscTask.OnEnd += new DiscTaskEndEvent(discTask_OnEnd);
+            _DiscTask.OnProgress += new DiscTaskProgressEvent(discTask_OnProgress);
+            _DiscTask.OnComplete += new DiscTaskCompleteEvent(discTask_OnComplete);
+            _DiscTask.OnInsertMedia += new DiscTaskInsertMediaEvent(discTask_OnInsertMedia);
+            _DiscTask.OnError += new DiscTaskErrorEvent(discTask_OnError);
+
+            // Another job holding the drive's path makes the drive busy for this one.
+            string owner = string.Empty;
+            if (!PathLocker.LockPath(Key, drive.Path, ref owner))
+            {
+                _ProjectResult = ProjectResultType.kProjectResult_Task_Busy;
+                ShowStartupError();
+                return;
+            }
+
+            Busy = true;
+            EnableControls(false);
+
+            _ProjectResult = _DiscTask.Start();
+            if (ProjectResultType.kProjectResult_OK != _ProjectResult)
+            {
+                EnableControls(true);
+                ShowStartupError();
+            }
         }
 
         /// <summary>

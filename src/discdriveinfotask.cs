@@ -10,7 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using RcPluginFramework;
+using Valletra.PluginFramework;
 using ValletraCentralFx.Framework;
 using Valletra.RCPlugin.RcTools.Properties;
 using RCEngineLib;
@@ -189,6 +189,112 @@ namespace Valletra.RCPlugin.RcTools
             Manufacturer = "";
             Firmware = "";
             SupportedMedia = "";
+        }
+    }
+
+    public enum TrackInfoType
+    {
+        DiscHeader,
+        SessionHeader,
+        AudioTrack,
+        DataTrack
+    }
+
+    public class TrackInfo : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public TrackInfo()
+        {
+        }
+
+        private string _ImagePath;
+        public string ImagePath
+        {
+            get { return _ImagePath; }
+            set
+            {
+                _ImagePath = value;
+                OnPropertyChanged("ImagePath");
+            }
+        }
+
+        private string _Description;
+        public string Description
+        {
+            get { return _Description; }
+            set
+            {
+                _Description = value;
+                OnPropertyChanged("Description");
+            }
+        }
+
+        private TrackInfoType _InfoType;
+        public TrackInfoType InfoType
+        {
+            get { return _InfoType; }
+            set
+            {
+                _InfoType = value;
+                OnPropertyChanged("InfoType");
+            }
+        }
+
+        private string _PreGap;
+        public string PreGap
+        {
+            get { return _PreGap; }
+            set
+            {
+                _PreGap = value;
+                OnPropertyChanged("PreGap");
+            }
+        }
+
+        private bool _IncludePreGap;
+        public bool IncludePreGap
+        {
+            get { return _IncludePreGap; }
+            set
+            {
+                _IncludePreGap = value;
+                OnPropertyChanged("IncludePreGap");
+            }
+        }
+
+        private string _StartAddress;
+        /// <summary>
+        /// The Start column's text: "pregap - start" when IncludePreGap is set (the column header
+        /// then reads "Pre-Gap - Start"), else the start alone.
+        /// </summary>
+        public string StartAddress
+        {
+            get { return IncludePreGap ? PreGap + " - " + _StartAddress : _StartAddress; }
+            set
+            {
+                _StartAddress = value;
+                OnPropertyChanged("StartAddress");
+            }
+        }
+
+        private string _Length;
+        public string Length
+        {
+            get { return _Length; }
+            set
+            {
+                _Length = value;
+                OnPropertyChanged("Length");
+            }
+        }
+
+        protected void OnPropertyChanged(string property)
+        {
+            if (PropertyChanged != null)
+            {
+                PropertyChanged(this, new PropertyChangedEventArgs(property));
+            }
         }
     }
 

@@ -304,9 +304,8 @@ namespace Valletra.RCPlugin.RcTools
     public partial class DiscDriveInfoTask : RcTaskUI
     {
         /// <summary>
-        /// The ShowPreGap checkbox writes to Settings.Default through a two-way binding. This saves
-        /// it only when the page is garbage collected, which happens on the finalizer thread at no
-        /// fixed time.
+        /// The ShowPreGap checkbox writes to Settings.Default through a two-way binding, and
+        /// OnShowPreGapsClicked saves it; this saves it again if the page is garbage collected.
         /// </summary>
         ~DiscDriveInfoTask()
         {
@@ -415,7 +414,8 @@ namespace Valletra.RCPlugin.RcTools
         protected void OnShowPreGapsClicked(object sender, RoutedEventArgs e)
         {
             // The checkbox binding has already written the new ShowPreGap value by the time the
-            // deferred update reads it.
+            // deferred update reads it, and is saved here.
+            Settings.Default.Save();
             _IntervalTimer.Start();
         }
 

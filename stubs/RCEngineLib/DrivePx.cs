@@ -19,6 +19,7 @@ namespace RCEngineLib
         private readonly SimDisc _Disc;
         private TrayStateType _TrayState;
         private bool _Reading;
+        private bool _PregapRead;
         private int _ReadId;
         private readonly List<DispatcherFrame> _ReadWaiters = new List<DispatcherFrame>();
 
@@ -81,6 +82,7 @@ namespace RCEngineLib
                 return;
 
             _TrayState = TrayStateType.Tray_OPEN;
+            _PregapRead = false;
             if (_Reading)
             {
                 // The read in progress is dropped; its timer then does nothing.
@@ -134,8 +136,8 @@ namespace RCEngineLib
 
         /// <summary>
         /// Null while the tray is open; an invalid disc while there is no disc or the read after
-        /// Close is still running; otherwise a snapshot of the disc. Pregaps are filled only with
-        /// DiscInfoType.ReadPregap.
+        /// Close is still running; otherwise a snapshot of the disc. Pregaps are filled once the disc
+        /// has been read with DiscInfoType.ReadPregap, until the tray opens.
         /// </summary>
         public DiscPx get_Disc(DiscInfoType info)
         {
@@ -143,7 +145,9 @@ namespace RCEngineLib
                 return null;
             if (_Reading || _Disc == null)
                 return new DiscPx();
-            return new DiscPx(_Disc, (info & DiscInfoType.ReadPregap) != 0);
+            if ((info & DiscInfoType.ReadPregap) != 0)
+                _PregapRead = true;
+            return new DiscPx(_Disc, _PregapRead);
         }
 
         #endregion

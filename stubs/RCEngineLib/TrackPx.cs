@@ -26,7 +26,7 @@ namespace RCEngineLib
         public string title { get; }
         public string Start { get; }
         public string Length { get; }
-        /// <summary>Empty unless the disc was read with DiscInfoType.ReadPregap.</summary>
+        /// <summary>Empty unless the disc was read with DiscInfoType.ReadPregap since the tray opened.</summary>
         public string Pregap { get; }
 
         internal static string ToMsf(int sectors)

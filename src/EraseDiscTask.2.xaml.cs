@@ -64,8 +64,8 @@ namespace Valletra.RCPlugin.RcTools
         private void UpdateDiscTypeInfo(DrivePx drive)
         {
             // The text is shown only when the event's drive is the selected one, matched by index.
-            // Any other drive, or no selection, clears the text to empty rather than leaving stale
-            // text from an earlier drive.
+            // No selection clears the text to empty; an event for any other drive leaves it
+            // unchanged.
             if (_DriveList != null && _DriveList.GetSelectedDrive() != null && drive != null && drive.index == _DriveList.GetSelectedDrive().index)
             {
                 DiscPx dp = _DriveList.GetSelectedDrive().get_Disc(DiscInfoType.kDiscInfo_Physical);
@@ -73,7 +73,7 @@ namespace Valletra.RCPlugin.RcTools
                 // insert disc" string to show instead.
                 DiscTypeInfo = DiscTaskHelper.GetDiscTypeString(dp, ValletraCentralFx.Properties.Resources.RcsPleaseInsertDisc);
             }
-            else
+            else if (_DriveList == null || _DriveList.GetSelectedDrive() == null || drive == null)
                 DiscTypeInfo = string.Empty;
         }
         /// <summary>

@@ -81,8 +81,8 @@ namespace Valletra.RCPlugin.RcTools
         }
         private void UpdateDiscTypeInfo(DrivePx drive)
         {
-            // The text is shown only for events on the selected drive, matched by index. Any other
-            // drive, or no selection, clears the text so nothing stale is shown.
+            // The text is shown only for events on the selected drive, matched by index. No
+            // selection clears the text; an event for any other drive leaves it unchanged.
             if (_DriveList != null && _DriveList.GetSelectedDrive() != null && drive != null && drive.index == _DriveList.GetSelectedDrive().index)
             {
                 DiscPx dp = _DriveList.GetSelectedDrive().get_Disc(DiscInfoType.kDiscInfo_Physical);
@@ -90,7 +90,7 @@ namespace Valletra.RCPlugin.RcTools
                 // insert disc" string to show.
                 DiscTypeInfo = DiscTaskHelper.GetDiscTypeString(dp, ValletraCentralFx.Properties.Resources.RcsPleaseInsertDisc);
             }
-            else
+            else if (_DriveList == null || _DriveList.GetSelectedDrive() == null || drive == null)
                 DiscTypeInfo = string.Empty;
         }
         /// <summary>

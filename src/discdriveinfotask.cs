@@ -554,9 +554,9 @@ namespace Valletra.RCPlugin.RcTools
 
                             // Calculate disc space
                             int nFreeMB = pDisc.FreeKB / 1024;
-                            int nFreeKB = (pDisc.FreeKB - nFreeMB * 1024) / 100;
+                            int nFreeKB = (pDisc.FreeKB - nFreeMB * 1024) * 10 / 1024;
                             int nUsedMB = pDisc.UsedKB / 1024;
-                            int nUsedKB = (pDisc.UsedKB - nUsedMB * 1024) / 100;
+                            int nUsedKB = (pDisc.UsedKB - nUsedMB * 1024) * 10 / 1024;
                             int nFreeSectors = pDisc.Free;
                             int nUsedSectors = pDisc.Used;
                             // LogicalType is tested as bit flags here, so a disc with either the

@@ -567,10 +567,9 @@ namespace Valletra.RCPlugin.RcTools
                             // disc reports zero megabytes, a zero remainder and zero sectors.
                             if (!GetDiscIsDLA(pDisc) && !isEditor)
                             {
-                                int nInvalid = 0;
-                                nFreeSectors = nInvalid;
-                                nFreeKB = nInvalid;
-                                nFreeMB = nInvalid;
+                                nFreeSectors = 0;
+                                nFreeKB = 0;
+                                nFreeMB = 0;
                             }
 
                             _DiscInfo.FreeSpace = String.Format(Properties.Resources.ResourceManager.GetString("StrDiscMBNSectors"), nFreeMB, nFreeKB, nFreeSectors);

@@ -554,26 +554,26 @@ namespace Valletra.RCPlugin.RcTools
 
                             // Calculate disc space
                             int nFreeMB = pDisc.FreeKB / 1024;
-                            int nFreeKB = (pDisc.FreeKB - nFreeMB * 1024) * 10 / 1024;
+                            int nFreeTenths = (pDisc.FreeKB - nFreeMB * 1024) * 10 / 1024;
                             int nUsedMB = pDisc.UsedKB / 1024;
-                            int nUsedKB = (pDisc.UsedKB - nUsedMB * 1024) * 10 / 1024;
+                            int nUsedTenths = (pDisc.UsedKB - nUsedMB * 1024) * 10 / 1024;
                             int nFreeSectors = pDisc.Free;
                             int nUsedSectors = pDisc.Used;
                             // LogicalType is tested as bit flags here, so a disc with either the
                             // Appendable or the Blank bit set counts as still writable.
-                            bool isEditor = (pDisc.LogicalType & MediaLogicalType.Appendable) != 0 ||
-                                            (pDisc.LogicalType & MediaLogicalType.Blank) != 0;
+                            bool isWritable = (pDisc.LogicalType & MediaLogicalType.Appendable) != 0 ||
+                                              (pDisc.LogicalType & MediaLogicalType.Blank) != 0;
                             // Free space is shown only for DLA or still-writable discs. Any other
                             // disc reports zero megabytes, a zero remainder and zero sectors.
-                            if (!GetDiscIsDLA(pDisc) && !isEditor)
+                            if (!GetDiscIsDLA(pDisc) && !isWritable)
                             {
                                 nFreeSectors = 0;
-                                nFreeKB = 0;
+                                nFreeTenths = 0;
                                 nFreeMB = 0;
                             }
 
-                            _DiscInfo.FreeSpace = String.Format(Properties.Resources.ResourceManager.GetString("StrDiscMBNSectors"), nFreeMB, nFreeKB, nFreeSectors);
-                            _DiscInfo.UsedSpace = String.Format(Properties.Resources.ResourceManager.GetString("StrDiscMBNSectors"), nUsedMB, nUsedKB, nUsedSectors);
+                            _DiscInfo.FreeSpace = String.Format(Properties.Resources.ResourceManager.GetString("StrDiscMBNSectors"), nFreeMB, nFreeTenths, nFreeSectors);
+                            _DiscInfo.UsedSpace = String.Format(Properties.Resources.ResourceManager.GetString("StrDiscMBNSectors"), nUsedMB, nUsedTenths, nUsedSectors);
 
                             // ------------ Disc Header
                             TrackInfo thisTrack = new TrackInfo();
